@@ -1,0 +1,30 @@
+using System.Windows.Forms;
+
+namespace LanriLin.Utility
+{
+    public class OBListView : ListView
+    {
+        /// <summary>
+        /// Only message 15 is acted on; every message, that one included, still goes to the base
+        /// handler.
+        /// </summary>
+        protected override void WndProc(ref Message message)
+        {
+            int msg = message.Msg;
+            switch (msg)
+            {
+                case 15:
+                    if ((View == View.Details) && (Columns.Count > 0))
+                    {
+                        // Width -2 sizes the last column to fill the rest of the view; setting it
+                        // each time this message arrives keeps it stretched after the control is
+                        // resized.
+                        Columns[Columns.Count - 1].Width = -2;
+                    }
+                    break;
+            }
+
+            base.WndProc(ref message);
+        }
+    }
+}
