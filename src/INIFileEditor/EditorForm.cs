@@ -82,6 +82,9 @@ namespace LanriLin.INIFileEditor
 		#region Member Variables
 
 		private LanriLin.Utility.IniFile _iniFile = null;
+		// The list that last took the focus. Under Mono the form's ActiveControl is instead a
+		// clicked list's inner item control, or the toolbar once a button is clicked.
+		private System.Windows.Forms.ListView _focusedList = null;
 
 		#endregion
 
@@ -611,9 +614,9 @@ namespace LanriLin.INIFileEditor
 			// Modify applies only to fields, so it needs the field list to have focus and a row
 			// selected. This is re-evaluated on every Enter, selection change and menu popup, so
 			// it follows the focused list.
-			bool editSelectionEnabled = ( base.ActiveControl.Equals( listFieldsAndValues ) ) && itemIsSelected;
-			bool deleteSelectionEnabled = ( base.ActiveControl.Equals( listSections ) && sectionIsSelected ) ||
-				( base.ActiveControl.Equals( listFieldsAndValues ) && itemIsSelected );
+			bool editSelectionEnabled = ( listFieldsAndValues.Equals( _focusedList ) ) && itemIsSelected;
+			bool deleteSelectionEnabled = ( listSections.Equals( _focusedList ) && sectionIsSelected ) ||
+				( listFieldsAndValues.Equals( _focusedList ) && itemIsSelected );
 
 			menuFileNew.Enabled = true;
 			menuFileOpen.Enabled = true;
@@ -759,7 +762,7 @@ namespace LanriLin.INIFileEditor
 
 			// This dispatches on the Name strings set in InitializeComponent. Renaming either list
 			// control makes Delete do nothing.
-			switch( base.ActiveControl.Name )
+			switch( _focusedList.Name )
 			{
 				case "listFieldsAndValues" :
 					string field = listFieldsAndValues.SelectedItems[ 0 ].Text;
@@ -870,6 +873,7 @@ namespace LanriLin.INIFileEditor
 
 		private void listSections_Enter(object sender, System.EventArgs e)
 		{
+			_focusedList = listSections;
 			SetMenuStatus();
 		}
 
@@ -888,6 +892,7 @@ namespace LanriLin.INIFileEditor
 
 		private void listFieldsAndValues_Enter(object sender, System.EventArgs e)
 		{
+			_focusedList = listFieldsAndValues;
 			SetMenuStatus();
 		}
 
