@@ -648,7 +648,9 @@ namespace LanriLin.INIFileEditor
 			saveFileDialog.Filter = FILE_FILTER;
 			// Suggested default name shown in the save dialog.
 			saveFileDialog.FileName = "NewIniFile.ini";
-			saveFileDialog.ShowDialog();
+			// A cancelled dialog keeps the file that is open.
+			if( saveFileDialog.ShowDialog() != DialogResult.OK )
+				return;
 			string file = saveFileDialog.FileName;
 			
 			// create new ini file
@@ -668,7 +670,9 @@ namespace LanriLin.INIFileEditor
 		{
 			this.openFileDialog.Title = "Open INI File...";
 			this.openFileDialog.Filter = FILE_FILTER;
-			this.openFileDialog.ShowDialog();
+			// A cancelled dialog keeps the file and the title as they were.
+			if( this.openFileDialog.ShowDialog() != DialogResult.OK )
+				return;
 
 			// Only a path to an existing file replaces the current one. An empty or missing path
 			// leaves _iniFile as it was.
@@ -798,6 +802,10 @@ namespace LanriLin.INIFileEditor
 						deletedItemsListView.Items[ lastItemIndex ].Selected = true;
 					else
 						deletedItemsListView.Items[ currIndex ].Selected = true;
+
+				// With no section left, no fields can be shown.
+				if( listSections.Items.Count == 0 )
+					listFieldsAndValues.Items.Clear();
 			}
 		}
 

@@ -76,7 +76,7 @@ namespace LanriLin.Utility
             string line;
 			while ((line = reader.ReadLine()) != null)
 			{
-				if (line.StartsWith("["))
+				if (line.StartsWith("[") && line.LastIndexOf("]") > 0)
 				{
 					// Takes the text between the leading "[" and the last "]", so "[Main]" gives
 					// "Main".
@@ -166,7 +166,8 @@ namespace LanriLin.Utility
             string newfield = (val.Length > 0)? field + "=" + val : "";
 
 			ArrayList al = new ArrayList();
-			bool foundSection = false;
+			// The empty Section has no header: its keys are the lines before the first header.
+			bool foundSection = (Section.Length == 0);
 			bool fieldAroundInSection = false;
 
 			for (int i = 0; i < lines.Length; i++)
@@ -186,7 +187,8 @@ namespace LanriLin.Utility
 					else if (foundSection == true)
 					{
 						// inside the section
-						if (line.StartsWith(field + "="))
+						// A key line without "=" is the name alone, as GetFieldNames lists it.
+						if (line.StartsWith(field + "=") || line.TrimEnd('\r') == field)
 						{
 							addline = newfield;
 							addednew = true;
@@ -289,12 +291,13 @@ namespace LanriLin.Utility
 						{
                             if (line.Trim().Length != 0)
                             { 
-                                string[] words = line.Split(Convert.ToChar("="));
+                                string[] words = line.Split(new char[] { Convert.ToChar("=") }, 2);
                                 // The name must match exactly, case included. The value is the
-                                // text up to the next "=", so "a=b=c" yields "b".
+                                // rest of the line, so "a=b=c" yields "b=c", and a line without
+                                // "=" has the empty value.
                                 if (words[FIELD_IX] == field)
                                 {
-                                    returnValue = words[VALUE_IX];
+                                    returnValue = (words.Length > VALUE_IX) ? words[VALUE_IX] : "";
                                     break;
                                 }
                             }

@@ -69,6 +69,12 @@ namespace LanriLin.INIFileEditor.Tests
 			string path = Path.Combine( _folder, "new.ini" );
 			WithEditor( () =>
 			{
+				// a cancelled dialog keeps the file that was open
+				Open();
+				WhenOpen( "Create New INI File...", dialog => Click( dialog, "Cancel" ) );
+				Get<MenuItem>( "menuFileNew" ).PerformClick();
+				Assert.Equal( new[] { "Main", "Other" }, Texts( _sections ) );
+
 				WhenOpen( "Create New INI File...", dialog => FileName( dialog, path ) );
 				Get<MenuItem>( "menuFileNew" ).PerformClick();
 				Assert.Equal( "", File.ReadAllText( path ) );

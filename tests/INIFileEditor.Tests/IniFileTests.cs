@@ -55,6 +55,29 @@ namespace LanriLin.INIFileEditor.Tests
 		}
 
 		[Fact]
+		public void AKeyWithoutEqualsHasTheEmptyValueAndAValueKeepsItsEquals()
+		{
+			File.WriteAllText( _path, "[S]\nflag\n" );
+			IniFile ini = new IniFile( _path );
+			Assert.Equal( "", ini.GetValue( "S", "flag" ) );
+			ini.SetValue( "url", "a=b" );
+			Assert.Equal( "a=b", ini.GetValue( "url" ) );
+			ini.SetValue( "flag", "on" );
+			Assert.Equal( "[S]\nflag=on\nurl=a=b", File.ReadAllText( _path ) );
+		}
+
+		[Fact]
+		public void TheEmptySectionEditsTheKeysBeforeTheFirstHeader()
+		{
+			File.WriteAllText( _path, "a=1\n[S]\nb=2\n" );
+			IniFile ini = new IniFile( _path );
+			ini.SetValue( "a", "2" );
+			ini.SetValue( "c", "3" );
+			ini.DeleteField( "a" );
+			Assert.Equal( "c=3\n[S]\nb=2", File.ReadAllText( _path ) );
+		}
+
+		[Fact]
 		public void DeleteSectionRemovesTheHeaderAndItsLines()
 		{
 			IniFile ini = Sample();
