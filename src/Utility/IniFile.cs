@@ -80,8 +80,8 @@ namespace LanriLin.Utility
 				{
 					// Takes the text between the leading "[" and the last "]", so "[Main]" gives
 					// "Main".
-					string fieldName = line.Substring(1, line.LastIndexOf("]")-1);
-					namesList.Add(fieldName);
+					string sectionName = line.Substring(1, line.LastIndexOf("]")-1);
+					namesList.Add(sectionName);
 				}
 			}
 
@@ -123,7 +123,7 @@ namespace LanriLin.Utility
                             {
                                 // The name is the text before the first "=", or the whole line if
                                 // there is none.
-                                string fieldName = line.Split(Convert.ToChar("="))[FIELD_IX];
+                                string fieldName = line.Split('=')[FIELD_IX];
                                 namesList.Add(fieldName);
                             }
                         }
@@ -291,7 +291,7 @@ namespace LanriLin.Utility
 						{
                             if (line.Trim().Length != 0)
                             { 
-                                string[] words = line.Split(new char[] { Convert.ToChar("=") }, 2);
+                                string[] words = line.Split(new char[] { '=' }, 2);
                                 // The name must match exactly, case included. The value is the
                                 // rest of the line, so "a=b=c" yields "b=c", and a line without
                                 // "=" has the empty value.
@@ -352,7 +352,6 @@ namespace LanriLin.Utility
 			for (int i = 0; i < lines.Length; i++)
 			{
 				string line = lines[i];
-				string addline = line;
 
 				if (Regex.IsMatch(line, "\\[" + Regex.Escape(Section) + "\\]", RegexOptions.IgnoreCase))
 				{
@@ -365,7 +364,7 @@ namespace LanriLin.Utility
 
 				// Lines inside the section are left out of the rewrite.
 				if (out_of_section)
-					al.Add(addline);
+					al.Add(line);
 			}
 
 			// to write with exclusive lock
