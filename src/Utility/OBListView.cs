@@ -10,8 +10,7 @@ namespace LanriLin.Utility
         /// </summary>
         protected override void WndProc(ref Message message)
         {
-            int msg = message.Msg;
-            switch (msg)
+            switch (message.Msg)
             {
                 case 71:
                     if ((View == View.Details) && (Columns.Count > 0))
