@@ -25,7 +25,7 @@ namespace LanriLin.INIFileEditor
 
 		#region Controls
 
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem menuFileSep1;
 		private System.Windows.Forms.StatusBar statusBar;
 		private System.Windows.Forms.MenuItem menuFile;
 		private System.Windows.Forms.MenuItem menuFileNew;
@@ -125,7 +125,7 @@ namespace LanriLin.INIFileEditor
 			this.menuFileNew = new System.Windows.Forms.MenuItem();
 			this.menuFileOpen = new System.Windows.Forms.MenuItem();
 			this.menuFileClose = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.menuFileSep1 = new System.Windows.Forms.MenuItem();
 			this.menuFileExit = new System.Windows.Forms.MenuItem();
 			this.menuEdit = new System.Windows.Forms.MenuItem();
 			this.menuEditNewSection = new System.Windows.Forms.MenuItem();
@@ -186,7 +186,7 @@ namespace LanriLin.INIFileEditor
 																					 this.menuFileNew,
 																					 this.menuFileOpen,
 																					 this.menuFileClose,
-																					 this.menuItem2,
+																					 this.menuFileSep1,
 																					 this.menuFileExit});
 			this.menuFile.Text = "&File";
 			this.menuFile.Popup += new System.EventHandler(this.menuFile_Popup);
@@ -210,10 +210,10 @@ namespace LanriLin.INIFileEditor
 			this.menuFileClose.Text = "&Close";
 			this.menuFileClose.Click += new System.EventHandler(this.menuFileClose_Click);
 			// 
-			// menuItem2
+			// menuFileSep1
 			// 
-			this.menuItem2.Index = 3;
-			this.menuItem2.Text = "-";
+			this.menuFileSep1.Index = 3;
+			this.menuFileSep1.Text = "-";
 			// 
 			// menuFileExit
 			// 
