@@ -14,7 +14,7 @@ using Xunit;
 namespace LanriLin.INIFileEditor.Tests
 {
 	/// <summary>
-	/// The editor's jobs on a shown EditorForm, its dialogs answered as a user would.
+	/// The editor's commands on a shown EditorForm, its dialogs answered as a user would.
 	/// </summary>
 	public class EditorFormTests : IDisposable
 	{
